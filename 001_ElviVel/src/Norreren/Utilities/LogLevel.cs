@@ -1,0 +1,10 @@
+namespace Norreren.Utilities
+{
+    public enum LogLevel
+    {
+        INFO,
+        WARNING,
+        ERROR,
+        FATAL
+    }
+}

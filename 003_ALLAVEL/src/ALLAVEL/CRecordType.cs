@@ -1,0 +1,10 @@
+namespace ALLAVEL
+{
+    public enum CRecordType
+    {
+        Contact,
+        Company,
+        Group,
+        Opportunity
+    }
+}

@@ -1,0 +1,10 @@
+namespace Norreren.Utilities.CTM
+{
+    public enum LogLevel
+    {
+        INFO,
+        WARNING,
+        ERROR,
+        FATAL
+    }
+}

@@ -1,0 +1,10 @@
+namespace Cylara.Utilities
+{
+    public enum LogLevel
+    {
+        INFO,
+        WARNING,
+        ERROR,
+        CRITICAL
+    }
+}

@@ -1,0 +1,10 @@
+namespace ElviVel
+{
+    internal enum RecordType
+    {
+        Contact,
+        Company,
+        Group,
+        Opportunity
+    }
+}
