@@ -22,6 +22,14 @@ namespace ElviVel.Tests
         public readonly ActApplication App;
         public readonly User Admin;
 
+        /// <summary>The loggers write under ApplicationData, which Mono takes from XDG_CONFIG_HOME.</summary>
+        public static readonly string AppData = Path.Combine(Path.GetTempPath(), "elvivel-tests-appdata");
+
+        static Host()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
+        }
+
         public Host(string database = "TestDb")
         {
             Directory.CreateDirectory(Folder);

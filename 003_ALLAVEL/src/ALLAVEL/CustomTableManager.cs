@@ -163,16 +163,16 @@ namespace ALLAVEL
                         "%" + customFilterCriteria.Value + "%");
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.ENDS_WITH)
                     filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName), ComparisonFilterCriteria.Operation.Like,
-                        customFilterCriteria.Value + "%");
+                        "%" + customFilterCriteria.Value);
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.BEGINS_WITH)
                     filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
-                        ComparisonFilterCriteria.Operation.Like, "%" + customFilterCriteria.Value);
+                        ComparisonFilterCriteria.Operation.Like, customFilterCriteria.Value + "%");
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.GREATER_THAN)
                     filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
                         ComparisonFilterCriteria.Operation.GreaterThan, customFilterCriteria.Value);
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.IS_BLANK)
                     filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
-                        ComparisonFilterCriteria.Operation.NotEqualTo, "");
+                        ComparisonFilterCriteria.Operation.EqualTo, "");
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.IS_NULL)
                     filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
                         ComparisonFilterCriteria.Operation.IsNull, Act.Framework.ComparisonFilterCriteria.NULL);
