@@ -47,6 +47,8 @@ namespace ElviVel.TitleChanger
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new Size(75, 23);
             this.btnCancel.Text = "Abbrechen";
+            this.AutoScaleDimensions = new SizeF(6F, 13F);
+            this.AutoScaleMode = AutoScaleMode.Font;
             this.AcceptButton = this.btnOK;
             this.CancelButton = this.btnCancel;
             this.ClientSize = new Size(425, 172);
