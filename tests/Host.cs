@@ -91,7 +91,9 @@ namespace ElviVel.Tests
                 {
                     if (before.Contains(form) || !form.Modal || queue.Count == 0)
                         continue;
-                    seen.Add(form.Text + "|" + string.Join("|", AllTexts(form)));
+                    // Mono's message box draws its text itself rather than in a child control.
+                    object message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form);
+                    seen.Add(form.Text + "|" + message + "|" + string.Join("|", AllTexts(form)));
                     form.DialogResult = queue.Dequeue();
                 }
             };

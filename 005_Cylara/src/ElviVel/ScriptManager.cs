@@ -263,7 +263,7 @@ namespace ElviVel
             // Present value of an annuity: payment × (1 − (1 + r)^−n) / r, with r as a fraction.
             // The rate must be nonzero; a zero rate divides by zero, and the decimal cast of the
             // resulting NaN or infinity throws.
-            double loanAmount = payment * (1 - Math.Pow(1 + periodicRate / 100, -amortizationYears * 12)) / (periodicRate / 100);
+            double loanAmount = payment * (1 - Math.Pow(1 + periodicRate / 100, -amortizationYears * periodsPerYear)) / (periodicRate / 100);
 
             message += ResourceTable.hh(940) + Environment.NewLine + Environment.NewLine;
             message += ResourceTable.hh(1082) + interestRateText + ResourceTable.hh(1130) + Environment.NewLine;
@@ -418,7 +418,7 @@ namespace ElviVel
             double periodicRate = (Math.Pow(Math.Pow(1 + interestRate / 100 / 2, 2), 1.0 / periodsPerYear) - 1) * 100;
             // Annuity payment: loan × r / (1 − (1 + r)^−n), with r as a fraction. A zero rate
             // leaves 0 / 0.
-            double payment = loanAmount * (periodicRate / 100) / (1 - Math.Pow(1 + periodicRate / 100, -amortizationYears * 12));
+            double payment = loanAmount * (periodicRate / 100) / (1 - Math.Pow(1 + periodicRate / 100, -amortizationYears * periodsPerYear));
 
             // Simulates each payment in the term. Interest is charged on the running balance and
             // the rest of the payment goes to principal.
