@@ -23,7 +23,7 @@ namespace ElviVel.Tests
         public readonly User Admin;
 
         /// <summary>The loggers write under ApplicationData, which Mono takes from XDG_CONFIG_HOME.</summary>
-        public static readonly string AppData = Path.Combine(Path.GetTempPath(), "elvivel-tests-appdata");
+        public static readonly string AppData = Path.Combine(Path.GetTempPath(), "elvivel-tests-" + Guid.NewGuid().ToString("N"), "appdata");
 
         static Host()
         {
