@@ -74,6 +74,8 @@ namespace ElviVel.Tests
         }
 
         public static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, Any).GetValue(target);
+
+        public static void Set(object target, string field, object value) => target.GetType().GetField(field, Any).SetValue(target, value);
     }
 
     /// <summary>Answers the modal dialogs that open while an action runs, in order, and records their texts.</summary>

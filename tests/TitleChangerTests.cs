@@ -32,7 +32,7 @@ namespace ElviVel.Tests
             /// <summary>What OnActLogon does behind its licence check: the store, then the three handlers.</summary>
             public void WireAsLogonDoes()
             {
-                Changer.GetType().GetField("m_SettingsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Changer, Store);
+                Private.Set(Changer, "m_SettingsManager", Store);
                 Host.App.CurrentViewChanged += Handler("OnActViewChange");
                 Host.App.TextChanged += Handler("OnateTextChanged");
                 Host.App.BeforeLogoff += Handler("OnActFormClosing");
