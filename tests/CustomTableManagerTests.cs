@@ -288,9 +288,7 @@ namespace ElviVel.Tests
         {
             using (var host = new Host())
             {
-                var plugin = new MainClass();
-                plugin.OnLoad(host.App);
-                host.App.Logon(host.Admin);
+                var plugin = host.LogOnWithPlugin();
 
                 var shown = Dialogs.Answer(() => Private.Call(plugin, "OpenMortgageDashboard", null, EventArgs.Empty), DialogResult.Cancel);
 

@@ -48,6 +48,15 @@ namespace ElviVel.Tests
             return contact;
         }
 
+        /// <summary>The add-on loaded as the host loads it, with the administrator logged on.</summary>
+        public ElviVel.ActPlugin.MainClass LogOnWithPlugin()
+        {
+            var plugin = new ElviVel.ActPlugin.MainClass();
+            plugin.OnLoad(App);
+            App.Logon(Admin);
+            return plugin;
+        }
+
         public User NewUser(string role) => new User(Framework.Roles.AddRole(role), NewContact("Ulla", "User"));
 
         public void Dispose()

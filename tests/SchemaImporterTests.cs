@@ -20,9 +20,7 @@ namespace ElviVel.Tests
         {
             using (var host = new Host())
             {
-                var plugin = new MainClass();
-                plugin.OnLoad(host.App);
-                host.App.Logon(host.Admin);
+                var plugin = host.LogOnWithPlugin();
 
                 var shown = Dialogs.Answer(() => Private.Call(plugin, "OpenSchemaImporter", "cmd"), DialogResult.Cancel);
 
