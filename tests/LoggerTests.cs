@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Xunit;
 
 namespace ElviVel.Tests
@@ -19,8 +18,6 @@ namespace ElviVel.Tests
         private static string NorrerenFolder => Path.Combine(Host.AppData, "ElviVel", "Act4.verbose");
 
         private static string CylaraFolder => Path.Combine(Host.AppData, "Cylara", "ScriptManager");
-
-        private static string CtmFile => (string)typeof(Norreren.Utilities.CTM.Logger).GetField("sCurrentLogFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         private static string Console(Action action)
         {
@@ -94,7 +91,7 @@ namespace ElviVel.Tests
 
             logger.Log("one#232two", Norreren.Utilities.CTM.LogLevel.ERROR);
 
-            string text = File.ReadAllText(CtmFile);
+            string text = Mortgages.CtmLog();
             Assert.StartsWith("#6#280#42#100", text);
             Assert.Contains("#238INFO#246#108", text);
             Assert.Contains("#270#238ERROR#246one#100two", text);
