@@ -6,6 +6,7 @@ using Act.Framework.Contacts;
 using Act.Framework.CustomEntities;
 using Act.Framework.Database;
 using Act.Framework.MutableEntities;
+using Act.UI;
 using Act.UI.Core;
 using ConfigStorage;
 using ElviVel.AddressGlobal;
@@ -47,7 +48,9 @@ namespace ElviVel.Tests
 
             public object Call(string method, params object[] args) => Private.Call(Manager, method, args);
 
-            /// <summary>What OnActLogon does behind its licence check, but its commands.</summary>
+            private CommandHandler Command(string method) => (CommandHandler)Delegate.CreateDelegate(typeof(CommandHandler), Manager, method);
+
+            /// <summary>What OnActLogon does behind its licence check.</summary>
             public void LogonBehindGate()
             {
                 Private.Set(Manager, "cm", Store);
@@ -69,6 +72,11 @@ namespace ElviVel.Tests
                     ("ZipField", 1448), ("AddressTypeField", 210), ("IsBusinessRecordField", 1474), ("IsHomeRecordField", 1496), ("IsActiveField", 1156) };
                 foreach (var (field, id) in tableFields)
                     Private.Set(Manager, field, Call("FindCustomEntityField", S(id)));
+                if (Manager.IsAdministrator())
+                    Call("SetUserPrefCommand", S(1522), S(1630), null, false, Command("ShowPreferences"), 0);
+                Call("SetUserPrefCommand", S(1678), S(1784), Properties.Resources2.GetSecondaryIcon(), false, Command("NoAction"), 2);
+                Call("SetUserPrefCommand", S(1798), S(1954), Properties.Resources2.GetSecondaryIcon(), false, Command("ApplyAddressToContactList"), 0);
+                Call("SetUserPrefCommand", S(2010), S(2150), Properties.Resources2.GetPrimaryIcon(), false, Command("UpdateContactNames"), 1);
                 Host.App.CurrentContactChanged += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), Manager, "CurrentContactChanged");
                 Call("CurrentContactChanged", null, null);
             }
