@@ -48,7 +48,7 @@ namespace ElviVel.Tests
 
             public object Call(string method, params object[] args) => Private.Call(Manager, method, args);
 
-            private CommandHandler Command(string method) => (CommandHandler)Delegate.CreateDelegate(typeof(CommandHandler), Manager, method);
+            private CommandHandler Command(string method) => Private.Handler<CommandHandler>(Manager, method);
 
             /// <summary>What OnActLogon does behind its licence check.</summary>
             public void LogonBehindGate()
@@ -77,7 +77,7 @@ namespace ElviVel.Tests
                 Call("SetUserPrefCommand", S(1678), S(1784), Properties.Resources2.GetSecondaryIcon(), false, Command("NoAction"), 2);
                 Call("SetUserPrefCommand", S(1798), S(1954), Properties.Resources2.GetSecondaryIcon(), false, Command("ApplyAddressToContactList"), 0);
                 Call("SetUserPrefCommand", S(2010), S(2150), Properties.Resources2.GetPrimaryIcon(), false, Command("UpdateContactNames"), 1);
-                Host.App.CurrentContactChanged += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), Manager, "CurrentContactChanged");
+                Host.App.CurrentContactChanged += Private.Handler<EventHandler>(Manager, "CurrentContactChanged");
                 Call("CurrentContactChanged", null, null);
             }
 

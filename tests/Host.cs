@@ -85,6 +85,8 @@ namespace ElviVel.Tests
         public static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, Any).GetValue(target);
 
         public static void Set(object target, string field, object value) => target.GetType().GetField(field, Any).SetValue(target, value);
+
+        public static T Handler<T>(object target, string method) where T : Delegate => (T)Delegate.CreateDelegate(typeof(T), target, method);
     }
 
     /// <summary>Answers the modal dialogs that open while an action runs, in order, and records their texts.</summary>

@@ -39,7 +39,7 @@ namespace ElviVel.Tests
                 Private.Call(Changer, "OnateTextChanged", null, null);
             }
 
-            private EventHandler Handler(string name) => (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), Changer, name);
+            private EventHandler Handler(string name) => Private.Handler<EventHandler>(Changer, name);
 
             public void Dispose() => Host.Dispose();
         }
