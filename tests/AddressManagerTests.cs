@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Act.Framework.Contacts;
@@ -139,6 +140,19 @@ namespace ElviVel.Tests
         }
 
         [Fact]
+        public void AnUnreadableConfigurationFallsBackToDefaultsAtLogon()
+        {
+            using (var f = new Fixture())
+            {
+                File.WriteAllText((string)f.Store.FilePath, "{ not json");
+
+                f.LogonBehindGate();
+
+                Assert.True(Private.Get<ConfigurationItem>(f.Manager, "defConfig").UseHomeAddress);
+            }
+        }
+
+        [Fact]
         public void OnlyAnAdministratorStoresThePreferences()
         {
             using (var f = new Fixture())
@@ -220,6 +234,24 @@ namespace ElviVel.Tests
         }
 
         [Fact]
+        public void AFailedBulkApplyClosesItsWindowAndLeavesAutomaticUpdatesOn()
+        {
+            using (var f = new Fixture())
+            {
+                f.LogonBehindGate();
+                Contact carl = f.NewContact("Carl", "Client", null, "2 Home Ln");
+                f.Host.App.ApplicationState.CurrentContactList = new ContactList { carl, null };
+
+                Assert.Throws<NullReferenceException>(() => Dialogs.Answer(() => f.Call("ApplyAddressToContactList", "cmd"), DialogResult.Yes, DialogResult.Yes));
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), form => form is ElviVel.ProgressWindow);
+                f.Host.App.SetCurrentContact(carl);
+                f.Contact[238].SetValue(carl, "1 Work Rd");
+
+                Assert.Equal("1 Work Rd", f.Address[1332].GetValue(f.Records(carl, 3156).Single()));
+            }
+        }
+
+        [Fact]
         public void UpdatingNamesLeavesLockedLabelsAlone()
         {
             using (var f = new Fixture())
@@ -249,6 +281,7 @@ namespace ElviVel.Tests
 
                 f.Contact[238].SetValue(carl, "1 Work Rd");
 
+                Assert.Null(Record.Exception(() => f.Host.App.SetCurrentContact(null)));
                 Assert.Equal("1 Work Rd", f.Address[1332].GetValue(f.Records(carl, 3156).Single()));
                 Assert.True(f.Active(carl, 3176));
                 Assert.False(f.Active(carl, 3156));

@@ -43,7 +43,7 @@ namespace ConfigStorage
 					return null;
 				}
 				string content = "";
-				using (StreamReader reader = new StreamReader((string)FilePath, Encoding.Default))
+				using (StreamReader reader = new StreamReader((string)FilePath, Encoding.UTF8))
 				{
 					string line;
 					// Lines are joined without line breaks. JSON does not need them to parse.

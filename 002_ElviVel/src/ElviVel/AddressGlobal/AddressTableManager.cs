@@ -190,6 +190,7 @@ namespace ElviVel.AddressGlobal
             }
             catch
             {
+                return false;
             }
             return true;
         }
@@ -398,12 +399,10 @@ namespace ElviVel.AddressGlobal
                 {
                     disposable.Dispose();
                 }
+                progress.Close();
+                isBulkUpdating = false;
             }
             MessageBox.Show(GetString(2820), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-            // An exception in the loop skips these lines, which leaves the window open and
-            // isBulkUpdating set.
-            progress.Close();
-            isBulkUpdating = false;
         }
 
         /// <summary>
@@ -624,6 +623,10 @@ namespace ElviVel.AddressGlobal
                 currentcontact = ActApp.ActFramework.CurrentUser.Contact;
                 firstsaveOrRecieaved = true;
             }
+            if (currentcontact is null)
+            {
+                return;
+            }
             // Removing the handler before adding it keeps it attached only once when the same
             // contact is selected again, so a change does not run the update twice.
             currentcontact.Fields.FieldChanged -= ContactChanged_FieldChange;
@@ -645,7 +648,10 @@ namespace ElviVel.AddressGlobal
                     defConfig = new ConfigurationItem();
                 }
             }
-            catch { }
+            catch
+            {
+                defConfig = new ConfigurationItem();
+            }
         }
 
         /// <summary>
