@@ -27,9 +27,9 @@ namespace ALLAVEL.MSWordProcessor
             }
             this.wordInstance = (Application) Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("I;<99>~?")));
             Document document = this.wordInstance.Documents.Open(templatePath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-            // Read the mail item while the document is still open. The processor instance stays in
-            // wordInstance and is quit only by Dispose.
-            object mailItem = document.MailEnvelope.Item;
+            // Copy the mail item while the document is still open, so the caller's item outlives the
+            // close. The processor instance stays in wordInstance and is quit only by Dispose.
+            object mailItem = ((Outlook.MailItem) document.MailEnvelope.Item).Copy();
             ((_Document) document).Close(Type.Missing, Type.Missing, Type.Missing);
             return mailItem;
         }
