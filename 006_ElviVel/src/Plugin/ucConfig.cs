@@ -9,8 +9,10 @@ namespace ElviVel.Plugin
         {
 
             // The designer code never creates the tooltip, so it must exist before
-            // InitializeComponent wires up the handlers that use it.
-            this.toolTip = new System.Windows.Forms.ToolTip();
+            // InitializeComponent wires up the handlers that use it. It joins components, so
+            // Dispose releases it.
+            this.components = new System.ComponentModel.Container();
+            this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             CheckLicense(this);
             InitializeComponent();
             this.toolTip.ToolTipIcon = System.Windows.Forms.ToolTipIcon.Info;
@@ -36,7 +38,7 @@ namespace ElviVel.Plugin
 
         private void btnSampleTitle_MouseLeave(object sender, System.EventArgs e)
         {
-            toolTip.Hide(this);
+            toolTip.Hide(btnSampleTitle);
         }
 
         private void btnSampleTitle_Click(object sender, System.EventArgs e)
@@ -53,7 +55,7 @@ namespace ElviVel.Plugin
 
         private void btnSampleCompanyName_MouseLeave(object sender, System.EventArgs e)
         {
-            toolTip.Hide(this);
+            toolTip.Hide(btnSampleCompanyName);
         }
     }
 }
