@@ -107,7 +107,7 @@ namespace ElviVel.Tests
         }
 
         [Fact]
-        public void MaturityDateAdds365DaysPerYearOfTermAndLogsANonWholeTerm()
+        public void MaturityDateFallsOnTheTermsAnniversaryAndLogsANonWholeTerm()
         {
             using (var f = new Fixture())
             {
@@ -115,11 +115,11 @@ namespace ElviVel.Tests
                 var args = new object[] { f.Record, null, f.Form };
 
                 f.Run("UpdateMaturityDate", args);
-                Assert.Equal(new DateTime(2028, 12, 30), f[H(4178)]);
+                Assert.Equal(new DateTime(2029, 1, 1), f[H(4178)]);
 
                 ((BaseEdit)f.Form.Controls.Find(H(1706), true)[0]).EditValue = "2.5";
                 f.Run("UpdateMaturityDate", args);
-                Assert.Equal(new DateTime(2028, 12, 30), f[H(4178)]);
+                Assert.Equal(new DateTime(2029, 1, 1), f[H(4178)]);
             }
         }
 

@@ -857,9 +857,9 @@ namespace ElviVel
         }
 
         /// <summary>
-        /// The maturity date is the start date plus 365 days per year of term, so a 5-year term
-        /// adds 1825 days. A term that is not a whole number fails int.Parse, and the error is
-        /// logged.
+        /// The maturity date is the start date's anniversary after the term's years, so a 5-year
+        /// term from 1 January 2024 ends on 1 January 2029. A term that is not a whole number fails
+        /// int.Parse, and the error is logged.
         /// </summary>
         private void UpdateMaturityDate(ref CustomSubEntity oSubEntity, ref CustomSubEntityManager<CustomSubEntity> oCustomSubEntityManager, Form oCustomForm)
         {
@@ -867,7 +867,7 @@ namespace ElviVel
             {
                 string termText = GetString(ResourceTable.hh(1706), oCustomForm);
                 DateTime startDate = GetValue<DateTime>(ResourceTable.hh(4150), oCustomForm);
-                UpdateField(ResourceTable.hh(4178), startDate + TimeSpan.FromDays(365 * int.Parse(termText)), oCustomForm);
+                UpdateField(ResourceTable.hh(4178), startDate.AddYears(int.Parse(termText)), oCustomForm);
             }
             catch (Exception ex)
             {
