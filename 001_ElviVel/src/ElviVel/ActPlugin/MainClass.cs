@@ -80,6 +80,9 @@ namespace ElviVel.ActPlugin
             // The root button is found by the version label, the command name it was created with
             // at logon.
             RemoveRootMenuButton((string)ButtonImages.LoadVersionLabel());
+            // A view handler still waiting for the target view is dropped; the next logon adds
+            // it again.
+            m_ActApp.ViewLoaded -= new ViewEventHandler(m_ActApp_ViewLoaded);
         }
         //----------------------------------------------------------------------------
         private void StartAddressManagerModule()

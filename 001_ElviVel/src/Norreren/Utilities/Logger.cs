@@ -122,9 +122,11 @@ namespace Norreren.Utilities
                 dateString = now.ToShortDateString() + "  " + now.ToLongTimeString() + "----";
 
                 // Open the file and write the message
-                StreamWriter sw = new StreamWriter(file, true);
-                sw.WriteLine(dateString + level + message);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(file, true))
+                {
+                    sw.WriteLine(dateString + level + message);
+                    sw.Close();
+                }
             }
             catch
             {

@@ -136,9 +136,11 @@ namespace Cylara.Utilities
                 string logDateString = @"<" + logDate.ToShortDateString() + " " + logDate.ToLongTimeString() + @"> ";
 
                 // Log message
-                StreamWriter writer = new StreamWriter(logFilePath, true);
-                writer.WriteLine(string.Concat(logDateString, logLevelString, message));
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(logFilePath, true))
+                {
+                    writer.WriteLine(string.Concat(logDateString, logLevelString, message));
+                    writer.Close();
+                }
             }
             catch { /* ignore write errors */ }
         }

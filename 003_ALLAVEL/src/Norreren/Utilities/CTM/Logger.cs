@@ -155,11 +155,11 @@ namespace Norreren.Utilities.CTM
                 });
                 // The file is opened for appending and closed again on each entry, so no handle
                 // stays open between entries.
-                StreamWriter writer = new StreamWriter(sCurrentLogFile, true);
-                WriteLineTo(writer, JoinThree(stamp, level, message));
-                // Not reached when WriteLineTo throws, so the writer is left open until it is
-                // finalized.
-                CloseWriter(writer);
+                using (StreamWriter writer = new StreamWriter(sCurrentLogFile, true))
+                {
+                    WriteLineTo(writer, JoinThree(stamp, level, message));
+                    CloseWriter(writer);
+                }
             }
             catch
             {
