@@ -42,9 +42,9 @@ namespace Properties
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetCulture(object object_0)
+		internal static void SetCulture(object culture)
 		{
-			Resources2.resourceCulture = object_0;
+			Resources2.resourceCulture = culture;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -60,9 +60,9 @@ namespace Properties
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Type GetTypeFromHandle(RuntimeTypeHandle runtimeTypeHandle_0)
+		internal static Type GetTypeFromHandle(RuntimeTypeHandle handle)
 		{
-			return Type.GetTypeFromHandle(runtimeTypeHandle_0);
+			return Type.GetTypeFromHandle(handle);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,15 +72,15 @@ namespace Properties
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceString(int int_0)
+		internal static object GetResourceString(int id)
 		{
-			return global::Resources2.StringTable.GetString(int_0);
+			return global::Resources2.StringTable.GetString(id);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceObject(object object_0, object object_1, object object_2)
+		internal static object GetResourceObject(object resourceManager, object name, object culture)
 		{
-			return ((ResourceManager)object_0).GetObject((string)object_1, (CultureInfo)object_2);
+			return ((ResourceManager)resourceManager).GetObject((string)name, (CultureInfo)culture);
 		}
 	}
 }

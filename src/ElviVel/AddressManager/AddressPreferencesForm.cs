@@ -126,189 +126,189 @@ namespace ElviVel.AddressManager
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetDialogResult(object object_0, DialogResult dialogResult_0)
+		internal static void SetDialogResult(object form, DialogResult dialogResult)
 		{
-			((Form)object_0).DialogResult = dialogResult_0;
+			((Form)form).DialogResult = dialogResult;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void CloseForm(object object_0)
+		internal static void CloseForm(object form)
 		{
-			((Form)object_0).Close();
+			((Form)form).Close();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void DisposeObject(object object_0)
+		internal static void DisposeObject(object disposable)
 		{
-			((IDisposable)object_0).Dispose();
+			((IDisposable)disposable).Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Type GetTypeFromHandle(RuntimeTypeHandle runtimeTypeHandle_0)
+		internal static Type GetTypeFromHandle(RuntimeTypeHandle handle)
 		{
-			return Type.GetTypeFromHandle(runtimeTypeHandle_0);
+			return Type.GetTypeFromHandle(handle);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SuspendControlLayout(object object_0)
+		internal static void SuspendControlLayout(object control)
 		{
-			((Control)object_0).SuspendLayout();
+			((Control)control).SuspendLayout();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SuspendFormLayout(object object_0)
+		internal static void SuspendFormLayout(object form)
 		{
-			((Control)object_0).SuspendLayout();
+			((Control)form).SuspendLayout();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetChildControls(object object_0)
+		internal static object GetChildControls(object control)
 		{
-			return ((Control)object_0).Controls;
+			return ((Control)control).Controls;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void AddControl(object object_0, object object_1)
+		internal static void AddControl(object controls, object control)
 		{
-			((Control.ControlCollection)object_0).Add((Control)object_1);
+			((Control.ControlCollection)controls).Add((Control)control);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetLocation(object object_0, Point point_0)
+		internal static void SetLocation(object control, Point location)
 		{
-			((Control)object_0).Location = point_0;
+			((Control)control).Location = location;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceString(int int_0)
+		internal static object GetResourceString(int id)
 		{
-			return Resources2.StringTable.GetString(int_0);
+			return Resources2.StringTable.GetString(id);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetControlName(object object_0, object object_1)
+		internal static void SetControlName(object control, object name)
 		{
-			((Control)object_0).Name = (string)object_1;
+			((Control)control).Name = (string)name;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetSize(object object_0, Size size_0)
+		internal static void SetSize(object control, Size size)
 		{
-			((Control)object_0).Size = size_0;
+			((Control)control).Size = size;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetTabIndex(object object_0, int int_0)
+		internal static void SetTabIndex(object control, int tabIndex)
 		{
-			((Control)object_0).TabIndex = int_0;
+			((Control)control).TabIndex = tabIndex;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetGroupTabStop(object object_0, bool bool_0)
+		internal static void SetGroupTabStop(object groupBox, bool tabStop)
 		{
-			((GroupBox)object_0).TabStop = bool_0;
+			((GroupBox)groupBox).TabStop = tabStop;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetText(object object_0, object object_1)
+		internal static void SetText(object control, object text)
 		{
-			((Control)object_0).Text = (string)object_1;
+			((Control)control).Text = (string)text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetAutoSize(object object_0, bool bool_0)
+		internal static void SetAutoSize(object control, bool autoSize)
 		{
-			((Control)object_0).AutoSize = bool_0;
+			((Control)control).AutoSize = autoSize;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetRadioTabStop(object object_0, bool bool_0)
+		internal static void SetRadioTabStop(object radioButton, bool tabStop)
 		{
-			((RadioButton)object_0).TabStop = bool_0;
+			((RadioButton)radioButton).TabStop = tabStop;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetUseVisualStyleBackColor(object object_0, bool bool_0)
+		internal static void SetUseVisualStyleBackColor(object button, bool useVisualStyleBackColor)
 		{
-			((ButtonBase)object_0).UseVisualStyleBackColor = bool_0;
+			((ButtonBase)button).UseVisualStyleBackColor = useVisualStyleBackColor;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void AddClickHandler(object object_0, object object_1)
+		internal static void AddClickHandler(object control, object handler)
 		{
-			((Control)object_0).Click += (EventHandler)object_1;
+			((Control)control).Click += (EventHandler)handler;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetAutoScaleDimensions(object object_0, SizeF sizeF_0)
+		internal static void SetAutoScaleDimensions(object form, SizeF dimensions)
 		{
-			((ContainerControl)object_0).AutoScaleDimensions = sizeF_0;
+			((ContainerControl)form).AutoScaleDimensions = dimensions;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetAutoScaleMode(object object_0, AutoScaleMode autoScaleMode_0)
+		internal static void SetAutoScaleMode(object form, AutoScaleMode mode)
 		{
-			((ContainerControl)object_0).AutoScaleMode = autoScaleMode_0;
+			((ContainerControl)form).AutoScaleMode = mode;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetClientSize(object object_0, Size size_0)
+		internal static void SetClientSize(object form, Size size)
 		{
-			((Form)object_0).ClientSize = size_0;
+			((Form)form).ClientSize = size;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetFormControls(object object_0)
+		internal static object GetFormControls(object form)
 		{
-			return ((Control)object_0).Controls;
+			return ((Control)form).Controls;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceObject(object object_0, object object_1)
+		internal static object GetResourceObject(object resourceManager, object name)
 		{
-			return ((ResourceManager)object_0).GetObject((string)object_1);
+			return ((ResourceManager)resourceManager).GetObject((string)name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetIcon(object object_0, object object_1)
+		internal static void SetIcon(object form, object icon)
 		{
-			((Form)object_0).Icon = (Icon)object_1;
+			((Form)form).Icon = (Icon)icon;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetFormName(object object_0, object object_1)
+		internal static void SetFormName(object form, object name)
 		{
-			((Control)object_0).Name = (string)object_1;
+			((Control)form).Name = (string)name;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetStartPosition(object object_0, FormStartPosition formStartPosition_0)
+		internal static void SetStartPosition(object form, FormStartPosition position)
 		{
-			((Form)object_0).StartPosition = formStartPosition_0;
+			((Form)form).StartPosition = position;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void ResumeControlLayout(object object_0, bool bool_0)
+		internal static void ResumeControlLayout(object control, bool performLayout)
 		{
-			((Control)object_0).ResumeLayout(bool_0);
+			((Control)control).ResumeLayout(performLayout);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void PerformControlLayout(object object_0)
+		internal static void PerformControlLayout(object control)
 		{
-			((Control)object_0).PerformLayout();
+			((Control)control).PerformLayout();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void ResumeFormLayout(object object_0, bool bool_0)
+		internal static void ResumeFormLayout(object form, bool performLayout)
 		{
-			((Control)object_0).ResumeLayout(bool_0);
+			((Control)form).ResumeLayout(performLayout);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void PerformFormLayout(object object_0)
+		internal static void PerformFormLayout(object form)
 		{
-			((Control)object_0).PerformLayout();
+			((Control)form).PerformLayout();
 		}
 	}
 }
