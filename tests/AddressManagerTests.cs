@@ -144,7 +144,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                File.WriteAllText((string)f.Store.FilePath, "{ not json");
+                File.WriteAllText(f.Store.FilePath, "{ not json");
 
                 f.LogonBehindGate();
 

@@ -8,11 +8,11 @@ namespace ConfigStorage
 {
 	internal partial class ConfigurationStore
 	{
-		private static object basePath;
+		private static string basePath;
 
-		public static object FileSuffix;
+		public static string FileSuffix;
 
-		public object FilePath;
+		public string FilePath;
 
 		static ConfigurationStore()
 		{
@@ -30,7 +30,7 @@ namespace ConfigStorage
 			basePath = path;
 			// The file path is the given path with the localized suffix appended directly, with no
 			// separator added.
-			FilePath = (string)basePath + (string)FileSuffix;
+			FilePath = basePath + FileSuffix;
 		}
 
 		public ConfigurationItem Load()
@@ -38,12 +38,12 @@ namespace ConfigStorage
 			try
 			{
 				// A missing file yields null rather than defaults, so callers must handle null.
-				if (!File.Exists((string)FilePath))
+				if (!File.Exists(FilePath))
 				{
 					return null;
 				}
 				string content = "";
-				using (StreamReader reader = new StreamReader((string)FilePath, Encoding.UTF8))
+				using (StreamReader reader = new StreamReader(FilePath, Encoding.UTF8))
 				{
 					string line;
 					// Lines are joined without line breaks. JSON does not need them to parse.
@@ -70,11 +70,11 @@ namespace ConfigStorage
 			try
 			{
 				string json = JsonConvert.SerializeObject(configItem);
-				if (File.Exists((string)FilePath))
+				if (File.Exists(FilePath))
 				{
-					File.Delete((string)FilePath);
+					File.Delete(FilePath);
 				}
-				using (TextWriter writer = File.CreateText((string)FilePath))
+				using (TextWriter writer = File.CreateText(FilePath))
 				{
 					writer.Write(json);
 				}
@@ -88,7 +88,7 @@ namespace ConfigStorage
 
 		private static string GetLocalizedText(int id)
 		{
-			return (string)Resources2.StringTable.ps(id);
+			return Resources2.StringTable.ps(id);
 		}
 	}
 }

@@ -115,7 +115,7 @@ namespace ElviVel
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string GetResourceString(int index)
         {
-            return (string)Resources2.StringTable.ps(index);
+            return Resources2.StringTable.ps(index);
         }
     }
 }

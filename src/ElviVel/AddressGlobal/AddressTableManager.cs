@@ -642,7 +642,7 @@ namespace ElviVel.AddressGlobal
             {
                 // A missing or unreadable configuration falls back to defaults; it is reloaded on
                 // each contact change so saved preferences take effect.
-                defConfig = (ConfigurationItem) cm.Load();
+                defConfig = cm.Load();
                 if (defConfig is null)
                 {
                     defConfig = new ConfigurationItem();

@@ -114,7 +114,7 @@ namespace ElviVel.AddressGlobal
 
 		private static string GetLocalizedText(int id)
 		{
-			return (string)Resources2.StringTable.ps(id);
+			return Resources2.StringTable.ps(id);
 		}
 	}
 }

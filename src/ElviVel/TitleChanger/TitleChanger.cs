@@ -58,17 +58,17 @@ namespace ElviVel.TitleChanger
 			try
 			{
 				// When no settings exist, the dialog fields keep their current text.
-				m_Settings = (TitleInfo)m_SettingsManager.GetSettings();
+				m_Settings = m_SettingsManager.GetSettings();
 
 				if (m_Settings != null)
 				{
-					m_LabelChangerSettingsForm.tbCompanyName.Text = (string)m_Settings.CompanyName;
-					m_LabelChangerSettingsForm.tbTitle.Text = (string)m_Settings.Title;
+					m_LabelChangerSettingsForm.tbCompanyName.Text = m_Settings.CompanyName;
+					m_LabelChangerSettingsForm.tbTitle.Text = m_Settings.Title;
 				}
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show((string)ex.Message,(string)ResourceStrings.GetString(998),MessageBoxButtons.OK,MessageBoxIcon.Hand);
+				MessageBox.Show(ex.Message,(string)ResourceStrings.GetString(998),MessageBoxButtons.OK,MessageBoxIcon.Hand);
 			}
 
 		}
@@ -173,8 +173,8 @@ namespace ElviVel.TitleChanger
 			// the stored value.
 			m_Settings = new TitleInfo();
 
-			m_Settings.Title = (string)m_LabelChangerSettingsForm.tbTitle.Text;
-			m_Settings.CompanyName = (string)m_LabelChangerSettingsForm.tbCompanyName.Text;
+			m_Settings.Title = m_LabelChangerSettingsForm.tbTitle.Text;
+			m_Settings.CompanyName = m_LabelChangerSettingsForm.tbCompanyName.Text;
 
 			settingsManager.SaveSettings(m_Settings);
 
@@ -276,7 +276,7 @@ namespace ElviVel.TitleChanger
 				if (String.IsNullOrEmpty(m_sLastView))
 					m_sLastView = ActApp.Text;
 
-				m_Settings = (TitleInfo)m_SettingsManager.GetSettings();
+				m_Settings = m_SettingsManager.GetSettings();
 
 				// No saved settings means the host title is left unchanged.
 				if (m_Settings == null)
