@@ -34,9 +34,9 @@ namespace ElviVel.Tests
             {
                 Private.Set(Changer, "m_SettingsManager", Store);
                 Host.App.CurrentViewChanged += Handler("OnActViewChange");
-                Host.App.TextChanged += Handler("OnateTextChanged");
+                Host.App.TextChanged += Handler("OnActTextChanged");
                 Host.App.BeforeLogoff += Handler("OnActFormClosing");
-                Private.Call(Changer, "OnateTextChanged", null, null);
+                Private.Call(Changer, "OnActTextChanged", null, null);
             }
 
             private EventHandler Handler(string name) => Private.Handler<EventHandler>(Changer, name);
@@ -73,7 +73,7 @@ namespace ElviVel.Tests
                 f.Host.App.Text = "Host title";
 
                 Assert.Equal("Saved title", f.Host.App.Text);
-                Assert.Equal("First title", Private.Get<string>(f.Changer, "m_sLastView"));
+                Assert.Equal("First title", Private.Get<string>(f.Changer, "m_sOriginalTitle"));
             }
         }
 
@@ -139,7 +139,7 @@ namespace ElviVel.Tests
                 Assert.Equal("Acme Ltd", f.Group.Text);
 
                 f.Store.SaveSettings(new TitleInfo { Title = "T", CompanyName = "" });
-                Private.Call(f.Changer, "OnateTextChanged", null, null);
+                Private.Call(f.Changer, "OnActTextChanged", null, null);
                 Private.Call(f.Changer, "UpdateView");
 
                 Assert.Equal(S(1474), f.Group.Text);

@@ -19,7 +19,7 @@ namespace ElviVel.TitleChanger
 		private TitleStore m_SettingsManager;
 		private LabelChangerSettingsForm m_LabelChangerSettingsForm;
 		private NavBar m_NavBar;
-		private string m_sLastView;
+		private string m_sOriginalTitle;
 		private TitleInfo m_Settings;
 
 		public ActApplication ActApp
@@ -141,16 +141,16 @@ namespace ElviVel.TitleChanger
 			if (!QLicenseManager.GetInstance.IsLicenseActivated())
 				return;
 
-			// The store must exist before the handlers are attached, because OnateTextChanged
+			// The store must exist before the handlers are attached, because OnActTextChanged
 			// reads from it.
 			m_SettingsManager = new TitleStore(GetSettingsPath());
 
 			ActApp.CurrentViewChanged += new EventHandler(OnActViewChange);
-			ActApp.TextChanged += new EventHandler(OnateTextChanged);
+			ActApp.TextChanged += new EventHandler(OnActTextChanged);
 			ActApp.BeforeLogoff += new EventHandler(OnActFormClosing);
 			// Run once at logon so the saved title is applied and the original title captured
 			// without waiting for the host to change its text.
-			OnateTextChanged(null, null);
+			OnActTextChanged(null, null);
 
 			InitializeUI();
 
@@ -161,8 +161,8 @@ namespace ElviVel.TitleChanger
 		}
 		#endregion
 
-		#region OnCommandBarClick(string viewName)
-		private void OnCommandBarClick(string viewName)
+		#region OnCommandBarClick(string commandName)
+		private void OnCommandBarClick(string commandName)
 		{
 			// A cancelled dialog leaves the saved settings and the view untouched.
 			if (m_LabelChangerSettingsForm.ShowDialog() != DialogResult.OK) return;
@@ -185,45 +185,45 @@ namespace ElviVel.TitleChanger
 		}
 		#endregion
 
-		#region IsRegisteredView(string viewName)
-		private bool IsRegisteredView(string viewName)
+		#region IsRegisteredCommand(string commandName)
+		private bool IsRegisteredCommand(string commandName)
 		{
-			return ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[viewName] != null;
+			return ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[commandName] != null;
 		}
 		#endregion
 
-		#region UpdateRegisteredView(string viewName)
-		private void UpdateRegisteredView(string viewName)
+		#region RemoveRegisteredCommand(string commandName)
+		private void RemoveRegisteredCommand(string commandName)
 		{
-			ActApp.RevokeCommand(viewName);
+			ActApp.RevokeCommand(commandName);
 
-			CommandBarControl control = (CommandBarControl)(ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[viewName]);
+			CommandBarControl control = (CommandBarControl)(ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[commandName]);
 
-			((CommandBarControl)ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[GetTopView(viewName)]).RemoveSubItem(control);
+			((CommandBarControl)ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[GetParentCommand(commandName)]).RemoveSubItem(control);
 		}
 		#endregion
 
-		#region AddTitleChangerMenuItem(string viewName, string text, Icon icon, bool hasSeparator, CommandHandler commandHandler, int position)
-		private void AddTitleChangerMenuItem(string viewName, string text, Icon icon, bool hasSeparator, CommandHandler commandHandler, int position)
+		#region AddTitleChangerMenuItem(string commandName, string text, Icon icon, bool hasSeparator, CommandHandler commandHandler, int position)
+		private void AddTitleChangerMenuItem(string commandName, string text, Icon icon, bool hasSeparator, CommandHandler commandHandler, int position)
 		{
 			try 
 			{
 				// An existing command with the same view name is revoked and its button removed
 				// first, so logging on again does not add a duplicate entry.
-				if (IsRegisteredView(viewName)) 
+				if (IsRegisteredCommand(commandName)) 
 				{
-					UpdateRegisteredView(viewName);
+					RemoveRegisteredCommand(commandName);
 				}
-				CommandBarControl baseMenu = (CommandBarControl)ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[GetTopView(viewName)];
+				CommandBarControl baseMenu = (CommandBarControl)ActApp.Explorer.CommandBarCollection[(string)ResourceStrings.GetString(1412)].ControlCollection[GetParentCommand(commandName)];
 
-				CommandBarButton commandBarButton = new CommandBarButton(text, text, (EventHandler)null, viewName, (Image)null, (Image)null);
+				CommandBarButton commandBarButton = new CommandBarButton(text, text, (EventHandler)null, commandName, (Image)null, (Image)null);
 				commandBarButton.DisplayStyle = CommandBarControl.ItemDisplayStyle.ImageCaptionAndWrap;
 				if (icon != null)
 				{
 					commandBarButton.Icon = icon;
 				}
 				commandBarButton.HasSeparator = hasSeparator;
-				ActApp.RegisterCommand(viewName, new CommandHandler(commandHandler.Invoke), RegisterType.Explorer);
+				ActApp.RegisterCommand(commandName, new CommandHandler(commandHandler.Invoke), RegisterType.Explorer);
 				baseMenu.AddSubItem(commandBarButton, position);
 			} 
 			catch {
@@ -231,14 +231,14 @@ namespace ElviVel.TitleChanger
 		}
 		#endregion
 
-		#region GetTopView(string viewName)
+		#region GetParentCommand(string commandName)
 		/// <summary>
 		/// Returns the text before the last separator. If the separator is absent, LastIndexOf
 		/// returns -1 and Substring throws, which the caller's empty catch swallows.
 		/// </summary>
-		private string GetTopView(string viewName)
+		private string GetParentCommand(string commandName)
 		{
-			return viewName.Substring(0, viewName.LastIndexOf((string)ResourceStrings.GetString(1446)));
+			return commandName.Substring(0, commandName.LastIndexOf((string)ResourceStrings.GetString(1446)));
 		}
 		#endregion
 
@@ -247,10 +247,10 @@ namespace ElviVel.TitleChanger
 		private void OnActFormClosing(object sender, EventArgs e)
 		{
 			ActApp.CurrentViewChanged -= new EventHandler(OnActViewChange);
-			ActApp.TextChanged -= new EventHandler(OnateTextChanged);
+			ActApp.TextChanged -= new EventHandler(OnActTextChanged);
 			// The original title is restored while BeforeLogoff is still attached, and the handler
 			// detaches itself last.
-			ActApp.Text = m_sLastView;
+			ActApp.Text = m_sOriginalTitle;
 			ActApp.BeforeLogoff -= new EventHandler(OnActFormClosing);
 		}
 		#endregion
@@ -262,19 +262,19 @@ namespace ElviVel.TitleChanger
 		}
 		#endregion
 
-		#region OnateTextChanged(object sender, System.EventArgs e)
+		#region OnActTextChanged(object sender, System.EventArgs e)
 		/// <summary>
-		/// The first title seen is kept in m_sLastView before any custom title is applied, so
+		/// The first title seen is kept in m_sOriginalTitle before any custom title is applied, so
 		/// logoff can restore the original. Each write to ActApp.Text is wrapped in unsubscribe and
 		/// resubscribe, because the write raises TextChanged again and would otherwise re-enter
 		/// this handler.
 		/// </summary>
-		private void OnateTextChanged(object sender, System.EventArgs e)
+		private void OnActTextChanged(object sender, System.EventArgs e)
 		{
 			try
 			{
-				if (String.IsNullOrEmpty(m_sLastView))
-					m_sLastView = ActApp.Text;
+				if (String.IsNullOrEmpty(m_sOriginalTitle))
+					m_sOriginalTitle = ActApp.Text;
 
 				m_Settings = m_SettingsManager.GetSettings();
 
@@ -286,16 +286,16 @@ namespace ElviVel.TitleChanger
 				// caption.
 				if (String.IsNullOrEmpty(m_Settings.Title))
 				{
-					ActApp.TextChanged -= new EventHandler(OnateTextChanged);
-					ActApp.TextChanged -= new EventHandler(OnateTextChanged);
-					ActApp.Text = m_sLastView;
-					ActApp.TextChanged += new EventHandler(OnateTextChanged);
+					ActApp.TextChanged -= new EventHandler(OnActTextChanged);
+					ActApp.TextChanged -= new EventHandler(OnActTextChanged);
+					ActApp.Text = m_sOriginalTitle;
+					ActApp.TextChanged += new EventHandler(OnActTextChanged);
 				}
 				else if (ActApp.Text != m_Settings.Title)
 				{
-					ActApp.TextChanged -= new EventHandler(OnateTextChanged);
+					ActApp.TextChanged -= new EventHandler(OnActTextChanged);
 					ActApp.Text = m_Settings.Title;
-					ActApp.TextChanged += new EventHandler(OnateTextChanged);
+					ActApp.TextChanged += new EventHandler(OnActTextChanged);
 				}
 			}
 			catch
