@@ -112,10 +112,10 @@ namespace ElviVel.ActPlugin
         private static readonly Icon dashboardIcon = Icon.FromHandle(new Bitmap(16, 16).GetHicon());
 
         internal static object LoadRootMenuName() => "#LoadRootMenuName";
-        internal static object LoadVersionLabel() => "#LoadVersionLabel";
-        internal static object LoadSecondaryLabel() => "#LoadSecondaryLabel";
-        internal static object LoadIconImage() => "#LoadIconImage";
-        internal static object LoadDashboardTitleText() => "#LoadDashboardTitleText";
+        internal static object LoadRootCommandName() => "#LoadRootCommandName";
+        internal static object LoadImporterCommandName() => "#LoadImporterCommandName";
+        internal static object LoadImporterButtonText() => "#LoadImporterButtonText";
+        internal static object LoadDashboardCommandPrefix() => "#LoadDashboardCommandPrefix";
         internal static object LoadDashboardIconSource() => dashboardIcon;
         internal static object LoadLogoImageSource() => logoImage;
         internal static Image GetErrorImage() => errorImage;

@@ -48,11 +48,11 @@ namespace ElviVel.ActPlugin
                 m_IsDashboardButtonAdded = false;
                 AddRootMenuButton((string)ButtonImages.LoadRootMenuName(),
                                     "",
-                                    (string)ButtonImages.LoadVersionLabel(),
+                                    (string)ButtonImages.LoadRootCommandName(),
                                     null,
                                     null);
-                AddSubMenuButton((string)ButtonImages.LoadSecondaryLabel(),
-                                    (string)ButtonImages.LoadIconImage(),
+                AddSubMenuButton((string)ButtonImages.LoadImporterCommandName(),
+                                    (string)ButtonImages.LoadImporterButtonText(),
                                     null,
                                     true,
                                     new CommandHandler(OpenSchemaImporter));
@@ -60,8 +60,8 @@ namespace ElviVel.ActPlugin
                 // The dashboard button can only be added once the target view loads, so that work
                 // waits for ViewLoaded.
                 m_ActApp.ViewLoaded += new ViewEventHandler(m_ActApp_ViewLoaded);
-                UpdateImageSizeSort();
-                StartTitleExplorerModule();
+                ReplaceLogoImage();
+                StartTitleChangerModule();
                 StartAddressManagerModule();
             }
             catch (Exception ex)
@@ -75,11 +75,10 @@ namespace ElviVel.ActPlugin
         {
             // The command and bar names must match the ones AddNewButton received in ViewLoaded,
             // or nothing is removed.
-            RemoveNewButton(ButtonImages.LoadDashboardTitleText() + GetResourceString(1304),
+            RemoveNewButton(ButtonImages.LoadDashboardCommandPrefix() + GetResourceString(1304),
                             GetResourceString(1324));
-            // The root button is found by the version label, the command name it was created with
-            // at logon.
-            RemoveRootMenuButton((string)ButtonImages.LoadVersionLabel());
+            // The root button is found by the command name it was created with at logon.
+            RemoveRootMenuButton((string)ButtonImages.LoadRootCommandName());
             // A view handler still waiting for the target view is dropped; the next logon adds
             // it again.
             m_ActApp.ViewLoaded -= new ViewEventHandler(m_ActApp_ViewLoaded);
@@ -92,7 +91,7 @@ namespace ElviVel.ActPlugin
             _addressTableManager.OnActLogon();
         }
         //----------------------------------------------------------------------------
-        private void StartTitleExplorerModule()
+        private void StartTitleChangerModule()
         {
             ElviVel.TitleChanger.TitleChanger _titleChanger = new ElviVel.TitleChanger.TitleChanger();
             _titleChanger.ActApp = this.m_ActApp;
@@ -119,7 +118,7 @@ namespace ElviVel.ActPlugin
                 AddNewButton(new EventHandler(OpenMortgageDashboard),
                                 GetResourceString(1264),
                                 GetResourceString(1264),
-                                ButtonImages.LoadDashboardTitleText() + GetResourceString(1304),
+                                ButtonImages.LoadDashboardCommandPrefix() + GetResourceString(1304),
                                 GetResourceString(1324),
                                 (Icon)ButtonImages.LoadDashboardIconSource());
 
@@ -132,7 +131,7 @@ namespace ElviVel.ActPlugin
             }
         }
         //----------------------------------------------------------------------------
-        private void UpdateImageSizeSort()
+        private void ReplaceLogoImage()
         {
             try
             {
@@ -383,9 +382,9 @@ namespace ElviVel.ActPlugin
 
             if (qLicenseManager.IsLicenseActivated())
             {
-                SchemaImporterForm settingsForm = new SchemaImporterForm();
-                settingsForm._actApp = this.m_ActApp;
-                settingsForm.ShowDialog();
+                SchemaImporterForm importerForm = new SchemaImporterForm();
+                importerForm._actApp = this.m_ActApp;
+                importerForm.ShowDialog();
             }
         }
         //------------------------------------------------------------------------------//

@@ -19,7 +19,7 @@ namespace ElviVel.ActPlugin
 		/// Indices of wizard tabs whose work has already run. Going Back and Next again does not
 		/// repeat it.
 		/// </summary>
-		HashSet<int> skippedTabs;
+		HashSet<int> processedTabs;
 		private BackgroundWorker _backgroundWorker;
 		private IContainer components = null;
 		private Panel panelHeader;
@@ -58,7 +58,7 @@ namespace ElviVel.ActPlugin
 		#region Constructors
 		public SchemaImporterForm()
 		{
-			skippedTabs = new HashSet<int>();
+			processedTabs = new HashSet<int>();
 			_backgroundWorker = new BackgroundWorker();
 			InitializeForm( this );
 			InitializeComponent();
@@ -142,7 +142,7 @@ namespace ElviVel.ActPlugin
 
 		private void btnBack_Click(object sender, EventArgs e)
 		{
-			CancelTab();
+			PreviousTab();
 		}
 
 		string GetAppName( string filename )
@@ -175,7 +175,7 @@ namespace ElviVel.ActPlugin
 			_actApp.Close();
 		}
 
-		private void HyperLink_FinalScreen_Close(object sender, EventArgs e)
+		private void btnCancel_Click(object sender, EventArgs e)
 		{
 			if ( MessageBox.Show( GetString( 3522 ), "", MessageBoxButtons.YesNo, MessageBoxIcon.Question ) == DialogResult.Yes )
 				Close();
@@ -185,16 +185,16 @@ namespace ElviVel.ActPlugin
 		#region Helper Methods
 		private void MarkTabProcessed()
 		{
-			skippedTabs.Add( tabControlWizard.SelectedIndex );
+			processedTabs.Add( tabControlWizard.SelectedIndex );
 		}
 
 		/// <summary>
 		/// Runs the work for the tab just entered. Indices follow the order pages are added: 0
-		/// welcome, 1 checks, 2 ready, 3 import, 4 finish. A tab already in skippedTabs is ignored,
+		/// welcome, 1 checks, 2 ready, 3 import, 4 finish. A tab already in processedTabs is ignored,
 		/// so checks and import run only on the first arrival.
 		/// </summary>
 		private void ProcessSchema() {
-			if ( skippedTabs.Contains( tabControlWizard.SelectedIndex ) )
+			if ( processedTabs.Contains( tabControlWizard.SelectedIndex ) )
 				return;
 
 			switch ( tabControlWizard.SelectedIndex )
@@ -269,7 +269,7 @@ namespace ElviVel.ActPlugin
 			btnBack.Enabled = tabControlWizard.SelectedIndex != 4;
 		}
 
-		private void CancelTab()
+		private void PreviousTab()
 		{
 			if ( tabControlWizard.SelectedIndex == 0 )
 				return;
@@ -426,7 +426,7 @@ namespace ElviVel.ActPlugin
 			this.btnCancel.TabIndex = 13;
 			this.btnCancel.Text = GetString( 5400 );
 			this.btnCancel.UseVisualStyleBackColor = true;
-			this.btnCancel.Click += new EventHandler( this.HyperLink_FinalScreen_Close );
+			this.btnCancel.Click += new EventHandler( this.btnCancel_Click );
 			// 
 			// btnFinish
 			// 
