@@ -20,7 +20,7 @@ namespace ElviVel.AddressGlobal
     public partial class AddressTableManager
     {
         private bool debug;
-        private bool firstsaveOrRecieaved;
+        private bool firstContactChangeHandled;
         private bool isBulkUpdating;
         private AddressPreferencesForm pref;
         private ConfigurationStore cm;
@@ -206,11 +206,11 @@ namespace ElviVel.AddressGlobal
         /// <summary>
         /// Alert
         /// </summary>
-        /// <param name="o"></param>
-        public void Alert(string o)
+        /// <param name="message"></param>
+        public void Alert(string message)
         {
             if(debug)
-            MessageBox.Show(o);
+            MessageBox.Show(message);
         }
         #endregion
 
@@ -220,15 +220,15 @@ namespace ElviVel.AddressGlobal
             return Resources2.StringTable.ps(index);
         }
 
-        private void NoAction(string o)
+        private void NoAction(string commandName)
         {
         }
 
         /// <summary>
         /// Shows the preferences and stores the chosen settings
         /// </summary>
-        /// <param name="o">command name</param>
-        private void ShowPreferences(string o)
+        /// <param name="commandName">command name</param>
+        private void ShowPreferences(string commandName)
         {
             if (!IsAdministrator())
             {
@@ -248,21 +248,21 @@ namespace ElviVel.AddressGlobal
 
         private string GetConfigurationFolder()
         {
-            string o = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath((SupplementalType)4, true);
+            string path = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath((SupplementalType)4, true);
             // Adds the separator from GetString(2204) only when it is missing, so the file path is
             // built correctly either way.
-            if (!o.Substring(o.Length - 1, 1).Equals(GetString(2204)))
+            if (!path.Substring(path.Length - 1, 1).Equals(GetString(2204)))
             {
-                o = o + GetString(2204);
+                path = path + GetString(2204);
             }
-            return o;
+            return path;
         }
 
         /// <summary>
         /// Updates the name label of every contact in the current list
         /// </summary>
-        /// <param name="o">commandName</param>
-        private void UpdateContactNames(string o)
+        /// <param name="commandName">commandName</param>
+        private void UpdateContactNames(string commandName)
         {
             IEnumerator<Contact> items; // For storing the IEnumerator object so that it can be iterated upon
             ContactList contacts = (ContactList) ActApp.ApplicationState.CurrentContactList;
@@ -333,8 +333,8 @@ namespace ElviVel.AddressGlobal
         /// <summary>
         /// Applies the addresses of every contact in the current list to the address table
         /// </summary>
-        /// <param name="o">commandName</param>
-        private void ApplyAddressToContactList(string o)
+        /// <param name="commandName">commandName</param>
+        private void ApplyAddressToContactList(string commandName)
         {
             IEnumerator<Contact> items;
             CustomEntityList<CustomSubEntity> addresses;
@@ -350,8 +350,8 @@ namespace ElviVel.AddressGlobal
                 return;
             }
 
-            AddressTypeSelectorForm customAddress = new AddressTypeSelectorForm();
-            if (customAddress.ShowDialog() != DialogResult.Yes)
+            AddressTypeSelectorForm addressTypeSelector = new AddressTypeSelectorForm();
+            if (addressTypeSelector.ShowDialog() != DialogResult.Yes)
             {
                 return;
             }
@@ -378,11 +378,11 @@ namespace ElviVel.AddressGlobal
                     // chosen in the dialog instead of the stored preference.
                     ClearActiveAddresses(current);
                     addresses = GetBusinessAddresses(current);
-                    ApplyBusinessAddresses(addresses, current, customAddress.rbBusiness.Checked, customAddress.rbHome.Checked);
+                    ApplyBusinessAddresses(addresses, current, addressTypeSelector.rbBusiness.Checked, addressTypeSelector.rbHome.Checked);
                     addresses = GetHomeAddresses(current);
-                    ApplyHomeAddresses(addresses, current, customAddress.rbBusiness.Checked, customAddress.rbHome.Checked);
+                    ApplyHomeAddresses(addresses, current, addressTypeSelector.rbBusiness.Checked, addressTypeSelector.rbHome.Checked);
                     UpdateNameLabel(current);
-                    if (customAddress.rbBusiness.Checked)
+                    if (addressTypeSelector.rbBusiness.Checked)
                     {
                         UpdateAddressLabel(GetString(3156), current);
                     }
@@ -520,9 +520,9 @@ namespace ElviVel.AddressGlobal
             contact.Update();
         }
 
-        private string GetContactFieldValue(string o, Contact contact)
+        private string GetContactFieldValue(string fieldName, Contact contact)
         {
-            object res = FindContactField(o).GetValue(contact);
+            object res = FindContactField(fieldName).GetValue(contact);
             if (res == null)
             {
                 return "";
@@ -546,13 +546,13 @@ namespace ElviVel.AddressGlobal
             {
                 // An existing button with the same name is removed first, so logging on again does
                 // not add the button twice.
-                if (CommandBarAlreadExists(name))
+                if (CommandBarAlreadyExists(name))
                 {
                     RemoveCommandBarControl(name);
                 }
                 CommandBar commandBarControl =
-                    (CommandBar) ActApp.Explorer.CommandBarCollection[GetString(3240)];
-                CommandBarControl commandBarButton = commandBarControl.ControlCollection[GetParentCommand(name)];
+                    ActApp.Explorer.CommandBarCollection[GetString(3240)];
+                CommandBarControl parentControl = commandBarControl.ControlCollection[GetParentCommand(name)];
 
                 CommandBarButton commandbtn = new CommandBarButton(tooltip, tooltip, null, name, null, null);
                 commandbtn.DisplayStyle = CommandBarControl.ItemDisplayStyle.ImageAndText;
@@ -566,7 +566,7 @@ namespace ElviVel.AddressGlobal
                 // button to this delegate.
                 ActApp.RegisterCommand(name, new CommandHandler(handler),
                     RegisterType.Both);
-                commandBarButton.AddSubItem(commandbtn, position);
+                parentControl.AddSubItem(commandbtn, position);
             }
             catch
             {
@@ -576,52 +576,52 @@ namespace ElviVel.AddressGlobal
         /// <summary>
         /// Checks if the command bar control already exists
         /// </summary>
-        /// <param name="o">command name</param>
+        /// <param name="commandName">command name</param>
         /// <returns></returns>
-        private bool CommandBarAlreadExists(string o)
+        private bool CommandBarAlreadyExists(string commandName)
         {
             CommandBar commandBarControl = ActApp.Explorer.CommandBarCollection[GetString(3240)];
-            return commandBarControl.ControlCollection[o]!=null;
+            return commandBarControl.ControlCollection[commandName]!=null;
         }
 
         /// <summary>
         /// Parent commands
         /// </summary>
-        /// <param name="o">command name</param>
+        /// <param name="commandName">command name</param>
         /// <returns></returns>
-        private string GetParentCommand(string o)
+        private string GetParentCommand(string commandName)
         {
             // The parent command is the name up to the last GetString(3274) separator; a name
             // without it makes LastIndexOf return -1 and Substring throw.
-            return o.Substring(0, o.LastIndexOf(GetString(3274)));
+            return commandName.Substring(0, commandName.LastIndexOf(GetString(3274)));
         }
 
         /// <summary>
         /// Removing the ACT button controls
         /// </summary>
-        /// <param name="o">command name</param>
-        private void RemoveCommandBarControl(string o)
+        /// <param name="commandName">command name</param>
+        private void RemoveCommandBarControl(string commandName)
         {
-            ActApp.RevokeCommand(o);
+            ActApp.RevokeCommand(commandName);
             CommandBar commandBarControl = ActApp.Explorer.CommandBarCollection[GetString(3240)];
 
-            CommandBarControl commandBarButton = commandBarControl.ControlCollection[o];
+            CommandBarControl commandBarButton = commandBarControl.ControlCollection[commandName];
 
-            CommandBarControl controlId =
-                commandBarControl.ControlCollection[GetParentCommand(o)];
-            controlId.RemoveSubItem(commandBarButton);
+            CommandBarControl parentControl =
+                commandBarControl.ControlCollection[GetParentCommand(commandName)];
+            parentControl.RemoveSubItem(commandBarButton);
         }
 
-        private void CurrentContactChanged(object o, EventArgs args)
+        private void CurrentContactChanged(object sender, EventArgs args)
         {
             ConfigurationSetup();
             currentcontact = ActApp.ApplicationState.CurrentContact;
             // The first call comes from OnActLogon with no contact selected yet, so the user's own
             // contact is used to have a contact to attach to.
-            if (!firstsaveOrRecieaved)
+            if (!firstContactChangeHandled)
             {
                 currentcontact = ActApp.ActFramework.CurrentUser.Contact;
-                firstsaveOrRecieaved = true;
+                firstContactChangeHandled = true;
             }
             if (currentcontact is null)
             {
@@ -965,20 +965,20 @@ namespace ElviVel.AddressGlobal
             address.Update();
         }
 
-        private CustomEntityList<CustomSubEntity> GetBusinessAddresses(Contact o)
+        private CustomEntityList<CustomSubEntity> GetBusinessAddresses(Contact contact)
         {
-            return customSubEntityManager.GetCustomSubEntities(o, new SortCriteria[0],
+            return customSubEntityManager.GetCustomSubEntities(contact, new SortCriteria[0],
                 new IFilterCriteria[]{
                     new ComparisonFilterCriteria(this.AddressTypeField, ComparisonFilterCriteria.Operation.Equals, GetString(3156))
                 });
         }
 
-        private CustomEntityList<CustomSubEntity> GetHomeAddresses(Contact o)
+        private CustomEntityList<CustomSubEntity> GetHomeAddresses(Contact contact)
         {
             CustomEntityList<CustomSubEntity> addresses = null;
             try
             {
-                addresses = customSubEntityManager.GetCustomSubEntities(o, new SortCriteria[0],
+                addresses = customSubEntityManager.GetCustomSubEntities(contact, new SortCriteria[0],
                     new IFilterCriteria[]{
                         new ComparisonFilterCriteria(this.AddressTypeField, ComparisonFilterCriteria.Operation.Equals, GetString(3176))
                     });
@@ -992,15 +992,15 @@ namespace ElviVel.AddressGlobal
         /// <summary>
         /// Takes an entity object and returns the field value as a string
         /// </summary>
-        /// <param name="o"> An entity object</param>
-        /// <param name="AddressID"> A  MutableEntityFieldDescriptor</param>
+        /// <param name="entity"> An entity object</param>
+        /// <param name="field"> A  MutableEntityFieldDescriptor</param>
         /// <returns>string value</returns>
-        private string GetAddress(Entity o, MutableEntityFieldDescriptor AddressID)
+        private string GetAddress(Entity entity, MutableEntityFieldDescriptor field)
         {
             // Null values and read errors both give an empty string, so callers never see null.
             try
             {
-                object res = AddressID.GetValue(o);
+                object res = field.GetValue(entity);
                 if (!(res is null))
                 {
                     return res.ToString();
@@ -1043,9 +1043,9 @@ namespace ElviVel.AddressGlobal
         /// Find a field on the contactfielddescriptor table
         /// The string is case insensitive
         /// </summary>
-        /// <param name="o">The string parameter that the method searches for</param>
-        /// <returns>Returns the ContactFieldDescriptor object with the same name as the search string parameter o</returns>
-        private ContactFieldDescriptor FindContactField(string o)
+        /// <param name="fieldName">The string parameter that the method searches for</param>
+        /// <returns>Returns the ContactFieldDescriptor object with the same name as the search string parameter fieldName</returns>
+        private ContactFieldDescriptor FindContactField(string fieldName)
         {
             // Matching ignores case and returns the first display name found, or null when none
             // matches.
@@ -1053,7 +1053,7 @@ namespace ElviVel.AddressGlobal
             for (int i = 0; i < descriptors.Length; i++)
             {
                 ContactFieldDescriptor next = descriptors[i];
-                if (next.DisplayName.ToLower().Equals(o.ToLower()))
+                if (next.DisplayName.ToLower().Equals(fieldName.ToLower()))
                 {
                     return next;
                 }
@@ -1065,9 +1065,9 @@ namespace ElviVel.AddressGlobal
         /// Find a field in the customentityfielddescriptor table
         /// The string is case insensitive
         /// </summary>
-        /// <param name="o">The string parameter that the method searches for </param>
-        /// <returns> Returns the MutableEntity object with the same name as the search string parameter o</returns>
-        private MutableEntityFieldDescriptor FindCustomEntityField(string o)
+        /// <param name="fieldName">The string parameter that the method searches for </param>
+        /// <returns> Returns the MutableEntity object with the same name as the search string parameter fieldName</returns>
+        private MutableEntityFieldDescriptor FindCustomEntityField(string fieldName)
         {
             if (customSubEntityManager == null)
             {
@@ -1078,7 +1078,7 @@ namespace ElviVel.AddressGlobal
             for (int i = 0; i < descriptors.Length; i++)
             {
                 MutableEntityFieldDescriptor next = descriptors[i];
-                if (next.DisplayName.ToLower().Equals(o.ToLower()))
+                if (next.DisplayName.ToLower().Equals(fieldName.ToLower()))
                     return next;
             }
             return null;
