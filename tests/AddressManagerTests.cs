@@ -52,7 +52,7 @@ namespace ElviVel.Tests
             private CommandHandler Command(string method) => Private.Handler<CommandHandler>(Manager, method);
 
             /// <summary>What OnActLogon does behind its licence check.</summary>
-            public void LogonBehindGate()
+            public void LogonAsOnActLogonDoes()
             {
                 Private.Set(Manager, "cm", Store);
                 Call("ConfigurationSetup");
@@ -127,7 +127,7 @@ namespace ElviVel.Tests
             using (var f = new Fixture())
             {
                 Assert.Null(f.Store.Load());
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 var defaults = Private.Get<ConfigurationItem>(f.Manager, "defConfig");
                 Assert.True(defaults.UseHomeAddress && defaults.UpdateLabelAutomatically && !defaults.UseBusinessAddress);
 
@@ -146,7 +146,7 @@ namespace ElviVel.Tests
             {
                 File.WriteAllText(f.Store.FilePath, "{ not json");
 
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
 
                 Assert.True(Private.Get<ConfigurationItem>(f.Manager, "defConfig").UseHomeAddress);
             }
@@ -157,7 +157,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 var pref = Private.Get<AddressPreferencesForm>(f.Manager, "pref");
                 pref.rbBusinessAddress.Checked = true;
                 pref.ckbUpdateAddressLabelAutomatically.Checked = false;
@@ -179,7 +179,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 var pref = Private.Get<AddressPreferencesForm>(f.Manager, "pref");
                 pref.rbBusinessAddress.Checked = true;
 
@@ -196,7 +196,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
 
                 var shown = Dialogs.Answer(() => f.Call("ApplyAddressToContactList", "cmd"), DialogResult.OK);
                 f.Host.App.ApplicationState.CurrentContactList = new ContactList();
@@ -212,7 +212,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 Contact carl = f.NewContact("Carl", "Client", "1 Work Rd", "2 Home Ln");
                 Contact dora = f.NewContact("Dora", "Doe", "3 Office Sq", null);
                 f.Host.App.ApplicationState.CurrentContactList = new ContactList { carl, dora };
@@ -238,7 +238,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 Contact carl = f.NewContact("Carl", "Client", null, "2 Home Ln");
                 f.Host.App.ApplicationState.CurrentContactList = new ContactList { carl, null };
 
@@ -256,7 +256,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 Contact carl = f.NewContact("Carl", "Client");
                 Contact lena = f.NewContact("Lena", "Locked");
                 f.Contact[1186].SetValue(carl, "Jr");
@@ -275,7 +275,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 Contact carl = f.NewContact("Carl", "Client", null, "2 Home Ln");
                 f.Host.App.SetCurrentContact(carl);
 
@@ -295,7 +295,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 Contact carl = f.NewContact("Carl", "Client", null, "2 Home Ln");
                 f.Store.Save(new ConfigurationItem { UpdateLabelAutomatically = false });
                 f.Host.App.SetCurrentContact(carl);
@@ -311,7 +311,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 var cases = new[] { ("Ann", "Bee", "", "Ann"), ("Ann", "Bee", "PhD", "Ann" + S(3214) + "PhD"), (null, "Bee", "PhD", "Bee" + S(3214) + "PhD"), (null, null, "PhD", "PhD") };
                 foreach (var (first, last, suffix, expected) in cases)
                 {
@@ -333,7 +333,7 @@ namespace ElviVel.Tests
         {
             using (var f = new Fixture())
             {
-                f.LogonBehindGate();
+                f.LogonAsOnActLogonDoes();
                 string nl = Environment.NewLine;
                 Contact contact = f.NewContact("Ann", "Bee", "1 Work Rd", null);
                 contact.Company = "Acme";

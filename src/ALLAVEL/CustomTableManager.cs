@@ -156,25 +156,25 @@ namespace ALLAVEL
                 // matter. An operator matching none of the branches leaves filter null, and that
                 // criterion is dropped rather than raising an error.
                 if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.EQUAL_TO)
-                    filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
+                    filter = new ComparisonFilterCriteria(FindMortgageTableField(customFilterCriteria.FieldName),
                         ComparisonFilterCriteria.Operation.EqualTo, customFilterCriteria.Value);
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.CONTAINS)
-                    filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName), ComparisonFilterCriteria.Operation.Like,
+                    filter = new ComparisonFilterCriteria(FindMortgageTableField(customFilterCriteria.FieldName), ComparisonFilterCriteria.Operation.Like,
                         "%" + customFilterCriteria.Value + "%");
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.ENDS_WITH)
-                    filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName), ComparisonFilterCriteria.Operation.Like,
+                    filter = new ComparisonFilterCriteria(FindMortgageTableField(customFilterCriteria.FieldName), ComparisonFilterCriteria.Operation.Like,
                         "%" + customFilterCriteria.Value);
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.BEGINS_WITH)
-                    filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
+                    filter = new ComparisonFilterCriteria(FindMortgageTableField(customFilterCriteria.FieldName),
                         ComparisonFilterCriteria.Operation.Like, customFilterCriteria.Value + "%");
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.GREATER_THAN)
-                    filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
+                    filter = new ComparisonFilterCriteria(FindMortgageTableField(customFilterCriteria.FieldName),
                         ComparisonFilterCriteria.Operation.GreaterThan, customFilterCriteria.Value);
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.IS_BLANK)
-                    filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
+                    filter = new ComparisonFilterCriteria(FindMortgageTableField(customFilterCriteria.FieldName),
                         ComparisonFilterCriteria.Operation.EqualTo, "");
                 else if (customFilterCriteria.ComparisonOperator.ToLower() == Models.ComparisonOperators.IS_NULL)
-                    filter = new ComparisonFilterCriteria(GetContactFieldCustomTable(customFilterCriteria.FieldName),
+                    filter = new ComparisonFilterCriteria(FindMortgageTableField(customFilterCriteria.FieldName),
                         ComparisonFilterCriteria.Operation.IsNull, Act.Framework.ComparisonFilterCriteria.NULL);
 
                 // The cast to object forces a reference comparison, so any operator overloads on
@@ -392,9 +392,9 @@ namespace ALLAVEL
 
             // If either field is missing, its descriptor is null and LoadedFields becomes false,
             // but LoadedCustomTable stays true.
-            cefdFunded = GetContactFieldCustomTable("Funded");
+            cefdFunded = FindMortgageTableField("Funded");
 
-            cefdMaturityDate = GetContactFieldCustomTable("MaturityDate");
+            cefdMaturityDate = FindMortgageTableField("MaturityDate");
 
             Logger.Log("Custom Table Loaded");
         }
@@ -451,10 +451,10 @@ namespace ALLAVEL
         /// </summary>
         /// <param name="funded">Funded / Not Funded / All</param>
         /// <param name="filter">Filter by Maturity Date?</param>
-        /// <param name="shortMonth">Month that has less than 30 days</param>
+        /// <param name="maturityMonth">Month to filter by</param>
         /// <param name="maturityYear">Year to filter by</param>
         /// <returns></returns>
-        public CustomEntityList<CustomSubEntity> GetAllMortgageRecords(string funded, bool filter, int shortMonth, int maturityYear)
+        public CustomEntityList<CustomSubEntity> GetAllMortgageRecords(string funded, bool filter, int maturityMonth, int maturityYear)
         {
             CustomEntityList<CustomSubEntity> list = null;
 
@@ -473,12 +473,12 @@ namespace ALLAVEL
                 {
                     // The range covers one whole calendar month: the first day through the day
                     // before the first of the next month. For example, maturityYear 2024 and
-                    // shortMonth 2 give 1 Feb to 29 Feb, and shortMonth 4 gives 1 Apr to 30 Apr. A
-                    // month outside 1 to 12 throws, which is caught below, so the method returns
-                    // null.
+                    // maturityMonth 2 give 1 Feb to 29 Feb, and maturityMonth 4 gives 1 Apr to 30
+                    // Apr. A month outside 1 to 12 throws, which is caught below, so the method
+                    // returns null.
                     filterCriteria.Add(
                         new DateFilterCriteria(cefdMaturityDate,
-                            new DateTime(maturityYear, shortMonth, 1), (new DateTime(maturityYear, shortMonth, 1)).AddMonths(1) - (TimeSpan.FromDays(1))));
+                            new DateTime(maturityYear, maturityMonth, 1), (new DateTime(maturityYear, maturityMonth, 1)).AddMonths(1) - (TimeSpan.FromDays(1))));
                 }
 
                 // Results are always sorted by maturity date, earliest first, whether or not the
@@ -570,7 +570,7 @@ namespace ALLAVEL
         /// </summary>
         /// <param name="fieldName">Name of the field.</param>
         /// <returns></returns>
-        private CustomEntityFieldDescriptor GetContactFieldCustomTable(string fieldName)
+        private CustomEntityFieldDescriptor FindMortgageTableField(string fieldName)
         {
 
             try

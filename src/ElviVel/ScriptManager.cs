@@ -65,11 +65,11 @@ namespace ElviVel
 
             // Field names are lower-cased before the comparison, so the names they are compared
             // with must be lower-case to ever match.
-            var sLowerFielName = sFieldName.ToLower();
+            var sLowerFieldName = sFieldName.ToLower();
 
-            if (sLowerFielName == ResourceTable.hh(96)
-                || sLowerFielName == ResourceTable.hh(136)
-                || sLowerFielName == ResourceTable.hh(166))
+            if (sLowerFieldName == ResourceTable.hh(96)
+                || sLowerFieldName == ResourceTable.hh(136)
+                || sLowerFieldName == ResourceTable.hh(166))
             {
                 UpdateQualifierTotalDebt(oSubEntity, oCustomSubEntityManager, oCustomForm);
             }
@@ -592,16 +592,16 @@ namespace ElviVel
             if (null == oCustomSubEntityManager)
                 SMLogger.Log(ResourceTable.hh(32) + sEntityName);
 
-            var sLowerFielName = sFieldName.ToLower();
+            var sLowerFieldName = sFieldName.ToLower();
 
             // Only the first matching branch runs for each change.
-            if (sLowerFielName == ResourceTable.hh(2274) || sLowerFielName == ResourceTable.hh(2310))
+            if (sLowerFieldName == ResourceTable.hh(2274) || sLowerFieldName == ResourceTable.hh(2310))
                 UpdateTotalPayments(oSubEntity, oCustomSubEntityManager, oCustomForm);
-            else if (sLowerFielName == ResourceTable.hh(2336) || sLowerFielName == ResourceTable.hh(2364))
+            else if (sLowerFieldName == ResourceTable.hh(2336) || sLowerFieldName == ResourceTable.hh(2364))
                 UpdateMaturityDate(ref oSubEntity, ref oCustomSubEntityManager, oCustomForm);
-            else if (sLowerFielName == ResourceTable.hh(2420) || sLowerFielName == ResourceTable.hh(166))
+            else if (sLowerFieldName == ResourceTable.hh(2420) || sLowerFieldName == ResourceTable.hh(166))
                 UpdateLoanBalance(ref actApp, ref oCustomSubEntityManager, ref oSubEntity, oCustomForm);
-            else if (sLowerFielName == ResourceTable.hh(2376))
+            else if (sLowerFieldName == ResourceTable.hh(2376))
                 UpdateUserContact(ref actApp, ref oCustomSubEntityManager, ref oSubEntity, oCustomForm);
 
             return null;

@@ -16,9 +16,9 @@ namespace Norreren.Utilities
         {
             mVerboseFile = "Act4.verbose";
             logDaysBeforeRemoval = 14;
-            string myDocsPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            string appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             // Act4.verbose is a directory here, not a file; the daily logs go inside it.
-            folder = myDocsPath + @"\ElviVel\" + mVerboseFile;
+            folder = appDataPath + @"\ElviVel\" + mVerboseFile;
             // Must stay last: the private constructor reads folder and mVerboseFile, which would
             // still be null if the instance were created earlier.
             instance = new Logger();
