@@ -160,7 +160,7 @@ namespace Cylara.Utilities
             switch (logLevel)
             {
                 case LogLevel.WARNING:
-                    WriteWarningHeader();
+                    SetWarningColor();
                     Console.WriteLine(message);
                     // Colour is reset after each coloured message so later plain output is not
                     // left yellow or red.
@@ -168,7 +168,7 @@ namespace Cylara.Utilities
                     break;
                 case LogLevel.ERROR:
                 case LogLevel.CRITICAL:
-                    WriteErrorHeader();
+                    SetErrorColor();
                     Console.WriteLine(message);
                     Console.ResetColor();
                     break;
@@ -187,18 +187,18 @@ namespace Cylara.Utilities
         {
             // Headings reuse the warning colour; the colour stays set until after the file write,
             // then is reset.
-            WriteWarningHeader();
+            SetWarningColor();
             Console.WriteLine(message);
 
             // Log line
             SendMessage(message, LogLevel.INFO);
             Console.ResetColor();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)] private void WriteWarningHeader()
+        [MethodImpl(MethodImplOptions.NoInlining)] private void SetWarningColor()
         {
             Console.ForegroundColor = ConsoleColor.Yellow;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)] private void WriteErrorHeader()
+        [MethodImpl(MethodImplOptions.NoInlining)] private void SetErrorColor()
         {
             Console.ForegroundColor = ConsoleColor.Red;
         }

@@ -163,13 +163,13 @@ namespace Norreren.Utilities
 
             if (level == LogLevel.WARNING)
             {
-                PromptWarning();
+                SetWarningColor();
                 Console.WriteLine(message);
                 Console.ResetColor();
             }
             else if (level == LogLevel.ERROR || level == LogLevel.FATAL)
             {
-                PromptError();
+                SetErrorColor();
                 Console.WriteLine(message);
                 Console.ResetColor();
             }
@@ -197,17 +197,17 @@ namespace Norreren.Utilities
         /// <param name="message">base message to be logged to console and file</param>
         public void WriteHeading(string message)
         {
-            PromptWarning();
+            SetWarningColor();
             Console.WriteLine(message);
             WriteLog(message, LogLevel.INFO);
             Console.ResetColor();
         }
 
-        private void PromptWarning()
+        private void SetWarningColor()
         {
             Console.ForegroundColor = ConsoleColor.Yellow;
         }
-        private void PromptError()
+        private void SetErrorColor()
         {
             Console.ForegroundColor = ConsoleColor.Red;
         }
